@@ -448,7 +448,7 @@ namespace WelreNix
         {
             bool whiteToBlack = false;
 
-            refreshStockNumBtn.Animate<double>("colorChange", x =>
+            refreshStockNumBtn.Animate("colorChange", x =>
             {
                 if (!whiteToBlack)
                     refreshStockNumBtn.BackgroundColor = Color.FromHex("#0270a9");

@@ -164,7 +164,7 @@ namespace WelreNix
                 else
                     editCustomerBtn.BackgroundColor = Color.Red;
 
-            }, (arg1) =>
+            }, () =>
             {
                 whiteToBlack = !whiteToBlack;
                 return true;
@@ -218,7 +218,7 @@ namespace WelreNix
                 else
                     editLeaseBtn.BackgroundColor = Color.Red;
 
-            }, (arg1) =>
+            }, () =>
             {
                 whiteToBlack = !whiteToBlack;
                 return true;

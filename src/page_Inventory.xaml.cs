@@ -89,13 +89,6 @@ namespace WelreNix
             {
                 App.glbInventoryPageNumber -= 1;
                 
-                // At the end of the inventory, a back press drops the page number by two instead
-                // of one. For example, page 5 becomes page 3.
-                if (App.glbInventoryEnd == true)
-                {
-                    App.glbInventoryPageNumber -= 1;
-                }
-
                 if (searchBar.Text != null)
                 {
                     if (searchBar.Text.Length != 0)

@@ -323,7 +323,7 @@ namespace WelreNix
 
 				//#46  - If there is no their First and their Last Name, hide the whole title
 				var dimProfile02 = new DataTrigger (typeof(Label));
-				dimProfile02.Binding = new Binding ("quote_CustomerInfo.customeF_Name");
+				dimProfile02.Binding = new Binding ("quote_CustomerInfo.customerF_Name");
 				dimProfile02.Value = "";
 				dimProfile02.Setters.Add (new Setter { Property = StackLayout.IsVisibleProperty, Value = false });
 				nameLabel.Triggers.Add (dimProfile02);
