@@ -38,6 +38,9 @@ namespace WelreNix
 
         public static userData glbCurrentUser;
 
+        // The dealer's web service that every call goes to.
+        public static string glbServiceAddress = "https://syscontrol.dealer-services.example/quoteData.asmx";
+
         public static bool glbInventoryImagesFound = false;
         public static bool searchActive = false;
         public static bool glbStockNumChanged = false;
@@ -428,7 +431,7 @@ namespace WelreNix
         // This function prepares user data for authentication
         public static async void userLogIn()
         {
-            string uriString = "https://syscontrol.dealer-services.example/quoteData.asmx";
+            string uriString = glbServiceAddress;
 
             Uri britebexURI = new Uri(uriString, UriKind.Absolute);
 
@@ -537,7 +540,7 @@ namespace WelreNix
             if (glbCurrentUser.userActive == "true")
             {
                 ObservableCollection<vehicleInfo> inventoryList = new ObservableCollection<vehicleInfo>();
-                Uri britebexURI = new Uri("https://syscontrol.dealer-services.example/quoteData.asmx");
+                Uri britebexURI = new Uri(glbServiceAddress);
 
                 XDocument xmlDoc = new XDocument();
 
@@ -772,7 +775,7 @@ namespace WelreNix
                 glbInventoryImages = imagesList;
 
 
-                Uri britebexURI = new Uri("https://syscontrol.dealer-services.example/quoteData.asmx");
+                Uri britebexURI = new Uri(glbServiceAddress);
 
                 XDocument xmlDoc = new XDocument();
                 xmlDoc = await getInventoryImages(britebexURI, stockNum, imageType);
@@ -898,7 +901,7 @@ namespace WelreNix
             // these methods return without any request and without a callback.
             if (glbCurrentUser.userActive == "true")
             {
-                Uri britebexURI = new Uri("https://syscontrol.dealer-services.example/quoteData.asmx");
+                Uri britebexURI = new Uri(glbServiceAddress);
 
                 XDocument xmlDoc = new XDocument();
                 xmlDoc = await getPayment(britebexURI, term, capCost, residual, iRate, finCalc);

@@ -14,6 +14,7 @@ namespace Host
         public static void Init(string appFolder)
         {
             Device.PlatformServices = new PlatformServices(Path.Combine(appFolder, "store"));
+            Device.Info = new PlatformServices.Screen();
             DependencyService.RegisterSingleton<ISystemResourcesProvider>(new SystemResources());
             DependencyService.RegisterSingleton<IDeserializer>(new PropertiesFile(Path.Combine(appFolder, "properties.json")));
         }

@@ -93,6 +93,16 @@ namespace Host
             protected override void DisableTimer() => timer.Change(Timeout.Infinite, Timeout.Infinite);
         }
 
+        // A phone's screen, upright: 360 by 640 units at 160 dpi.
+        public class Screen : DeviceInfo
+        {
+            public override Size PixelScreenSize => new Size(360, 640);
+
+            public override Size ScaledScreenSize => PixelScreenSize;
+
+            public override double ScalingFactor => 1;
+        }
+
         // The application's own store: files under one folder.
         class FolderStore : IIsolatedStorageFile
         {

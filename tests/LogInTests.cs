@@ -1,0 +1,93 @@
+using Xamarin.Forms;
+using Xunit;
+using static WelreNix.Tests.Launch;
+
+namespace WelreNix.Tests
+{
+    public class LogInTests
+    {
+        [Fact]
+        public void AnActiveUserReachesTheSplitMenuOnTheLandingPage()
+        {
+            var menu = LogIn(NewApp());
+
+            Assert.IsType<page_Landing>(menu.Detail);
+            Assert.Equal("SALES1", App.glbCurrentUser.userID);
+        }
+
+        [Theory]
+        [InlineData("sam@dealer.example", "wrong")]
+        [InlineData("nobody@dealer.example", "sam-pass")]
+        [InlineData("old@dealer.example", "old-pass")]
+        public void AWrongPasswordOrAnUnknownOrDisabledUserDoesNotExist(string user, string password)
+        {
+            var page = (main_LogIn)NewApp().MainPage;
+            Type(page, "usernameEntry", user);
+            Type(page, "userPWDEntry", password);
+            page.FindByName<Entry>("userPWDEntry").SendCompleted();
+
+            WaitFor(() => page.FindByName<Label>("error_lbl").Text == "User does not exist");
+            Assert.Equal("", page.FindByName<Entry>("usernameEntry").Text);
+            Assert.Equal("", page.FindByName<Entry>("userPWDEntry").Text);
+            Assert.Same(page, App.glbApp.MainPage);
+        }
+
+        [Fact]
+        public void AnEmptyFieldIsAnInvalidLogInAndCallsNoService()
+        {
+            var page = (main_LogIn)NewApp().MainPage;
+            Type(page, "usernameEntry", "sam@dealer.example");
+            Press(page, "Log In");
+
+            Assert.Equal("Invalid Log In", page.FindByName<Label>("error_lbl").Text);
+            System.Threading.Thread.Sleep(500);
+            Assert.Null(App.glbCurrentUser.userActive);
+            Assert.Equal("sam@dealer.example", page.FindByName<Entry>("usernameEntry").Text);
+        }
+
+        [Fact]
+        public void TheUserNameIsFilledAtTheNextLaunchAndOnResume()
+        {
+            var first = NewApp();
+            LogIn(first);
+            first.SendSleep();
+
+            var next = NewApp();
+            var page = (main_LogIn)next.MainPage;
+            Assert.Equal("sam@dealer.example", page.FindByName<Entry>("usernameEntry").Text);
+
+            Type(page, "usernameEntry", "");
+            next.SendResume();
+            Assert.Equal("sam@dealer.example", page.FindByName<Entry>("usernameEntry").Text);
+        }
+
+        [Fact]
+        public void LogOutShowsTheLogInPageAndTheNextLaunchForgetsTheUserName()
+        {
+            var app = NewApp();
+            var logIn = app.MainPage;
+            var menu = LogIn(app);
+
+            Press(menu.Master, "Log Out");
+            Assert.Same(logIn, app.MainPage);
+            app.SendSleep();
+
+            var page = (main_LogIn)NewApp().MainPage;
+            Assert.True(string.IsNullOrEmpty(page.FindByName<Entry>("usernameEntry").Text));
+        }
+
+        [Fact]
+        public void TheMenuButtonsShowTheirTabs()
+        {
+            var menu = LogIn(NewApp());
+
+            Press(menu.Master, "Inventory");
+            Assert.IsType<menu_Inventory>(menu.Detail);
+            WaitFor(() => App.glbInventoryPage.inventoryListView != null);
+            Press(menu.Master, "My Quotes");
+            Assert.IsType<menu_MyQuotes>(menu.Detail);
+            Press(menu.Master, "Express Quote");
+            Assert.IsType<menu_ExpressQuote>(menu.Detail);
+        }
+    }
+}
