@@ -128,6 +128,7 @@ namespace WelreNix.Tests
 
             TapQuoteImage(page, 3);
             page.inventoryListView.NotifyRowTapped(3);
+            WaitFor(() => App.glbVehicleDetailsPage.FindByName<StackLayout>("imageCarousel").Children.Count == 1);
             Assert.Equal("On Hold", App.glbVehicleDetailsPage.FindByName<Button>("quoteBtn").Text);
             Press(App.glbVehicleDetailsPage, "quoteBtn");
             Assert.Same(App.glbInventoryMenu, menu.Detail);

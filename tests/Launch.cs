@@ -42,6 +42,9 @@ namespace WelreNix.Tests
                 if (!field.IsLiteral && !field.IsInitOnly && !field.DeclaringType.IsGenericTypeDefinition)
                     field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
             }
+            // The app's awaits resume on the thread pool, as on the host. Under xunit's context the test
+            // would wait for every async void the app starts, and without a renderer a scroll never ends.
+            SynchronizationContext.SetSynchronizationContext(null);
             Host.Platform.Init(AppFolder);
             App.ScreenDPI = dpi;
             App.glbServiceAddress = Service.Value.Address;
