@@ -71,6 +71,17 @@ namespace WelreNix.Tests
         public static void Complete(Element page, string entry) => page.FindByName<Entry>(entry).SendCompleted();
 
         /// <summary>
+        /// Focuses the entry, types into it and leaves it, as the platform tells it.
+        /// </summary>
+        public static void Leave(Element page, string entry, string text)
+        {
+            var field = page.FindByName<Entry>(entry);
+            ((IElementController)field).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
+            field.Text = text;
+            ((IElementController)field).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
+        }
+
+        /// <summary>
         /// Presses the button with that text, or of that name, on the page.
         /// </summary>
         public static void Press(Element page, string button)

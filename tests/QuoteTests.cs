@@ -15,11 +15,11 @@ namespace WelreNix.Tests
             return App.glbNewQuotePage;
         }
 
-        static string Text(Element page, string name) => page.FindByName(name) is Entry entry ? entry.Text : page.FindByName<Label>(name).Text;
+        internal static string Text(Element page, string name) => page.FindByName(name) is Entry entry ? entry.Text : page.FindByName<Label>(name).Text;
 
-        static string[] Messages(Element page, string stack) => All<Label>(page.FindByName<StackLayout>(stack)).Select(l => l.Text).ToArray();
+        internal static string[] Messages(Element page, string stack) => All<Label>(page.FindByName<StackLayout>(stack)).Select(l => l.Text).ToArray();
 
-        static string Money(decimal amount) => string.Format("{0:C2}", amount);
+        internal static string Money(decimal amount) => string.Format("{0:C2}", amount);
 
         /// <summary>
         /// Types a stock number, completes it and waits for the vehicle's list price and check.
@@ -108,7 +108,7 @@ namespace WelreNix.Tests
         /// <summary>
         /// A complete lease on A1007, prepared: 21300 list, 1000 down, 6000 residual, 48 months at 5.9 %.
         /// </summary>
-        static page_LeaseSummary PrepareLease(page_NewQuote quote)
+        internal static page_LeaseSummary PrepareLease(page_NewQuote quote)
         {
             FindVehicle(quote, "A1007");
             Type(quote, "termEntry", "48");
