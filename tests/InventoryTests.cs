@@ -11,7 +11,7 @@ namespace WelreNix.Tests
         {
             menu = LogIn(NewApp());
             Press(menu.Master, "Inventory");
-            WaitFor(() => App.glbInventoryPage.inventoryListView?.ItemsSource != null);
+            WaitForInventory();
             return App.glbInventoryPage;
         }
 

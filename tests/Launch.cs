@@ -66,6 +66,11 @@ namespace WelreNix.Tests
             return (test_splitViewMenu)app.MainPage;
         }
 
+        /// <summary>
+        /// Waits for the inventory page's first list from the service.
+        /// </summary>
+        public static void WaitForInventory() => WaitFor(() => App.glbInventoryPage.inventoryListView?.ItemsSource != null);
+
         public static void Type(Element page, string entry, string text) => page.FindByName<Entry>(entry).Text = text;
 
         public static void Complete(Element page, string entry) => page.FindByName<Entry>(entry).SendCompleted();

@@ -83,7 +83,7 @@ namespace WelreNix.Tests
 
             Press(menu.Master, "Inventory");
             Assert.IsType<menu_Inventory>(menu.Detail);
-            WaitFor(() => App.glbInventoryPage.inventoryListView?.ItemsSource != null);
+            WaitForInventory();
             Press(menu.Master, "My Quotes");
             Assert.IsType<menu_MyQuotes>(menu.Detail);
             Press(menu.Master, "Express Quote");

@@ -252,7 +252,7 @@ namespace WelreNix.Tests
 
             Press(navigation, "Inventory");
             Assert.Same(App.glbInventoryPage.Content, window.Children.Single());
-            WaitFor(() => App.glbInventoryPage.inventoryListView?.ItemsSource != null);
+            WaitForInventory();
 
             Press(navigation, "New Quote");
             Assert.Same(App.glbNewQuotePage.Content, window.Children.Single());

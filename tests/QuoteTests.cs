@@ -126,7 +126,7 @@ namespace WelreNix.Tests
         {
             var menu = LogIn(NewApp());
             Press(menu.Master, "Inventory");
-            WaitFor(() => App.glbInventoryPage.inventoryListView?.ItemsSource != null);
+            WaitForInventory();
             var inventory = App.glbInventoryPage.inventoryListView.ItemsSource;
             Press(menu.Master, "Express Quote");
             var quote = App.glbNewQuotePage;
