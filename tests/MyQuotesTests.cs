@@ -185,6 +185,7 @@ namespace WelreNix.Tests
             Leave(form, "newResidualEntry", "5000");
             Assert.Equal(new[] { "Residual Value Cannot Equal or Exceed Net Cap Cost" }, Messages(form, "errorDisplay"));
             Leave(form, "newResidualEntry", "");
+            WaitFor(() => Text(form, "monthlyPmntDisplay") == Money(114.58m));
 
             Type(form, "newCapCostEntry", "0");
             Assert.Equal(new[] { "Net Cap Cost Cannot Equal Zero Or Negative" }, Messages(form, "errorDisplay"));
@@ -211,10 +212,13 @@ namespace WelreNix.Tests
             Press(form, "Refresh");
             WaitFor(() => Text(form, "selectedVehVin") == "5N1AT2MV6KC000007");
             Assert.Equal("21300.00", Text(form, "newCapCostEntry"));
+            // Each cap cost asks for payments: wait for each, so that none lands after a later one.
+            WaitFor(() => Text(form, "monthlyPmntDisplay") == Money(465.21m));
 
             Press(form, "Remove Vehicle");
             Assert.Equal("No Stock Vehicle Selected", Text(form, "selectedVehDesc"));
             Assert.Null(Text(form, "newCapCostEntry"));
+            WaitFor(() => Text(form, "monthlyPmntDisplay") == Money(91.67m));
 
             Type(form, "newStockNumEntry", "A1003");
             Press(form, "Refresh");
