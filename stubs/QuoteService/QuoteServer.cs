@@ -148,7 +148,7 @@ namespace QuoteService
         /// The monthly payment, to the cent. Lease: depreciation plus the rent charge on cap cost and
         /// residual. Finance: the annuity on the cap cost less the residual's present value (a balloon).
         /// </summary>
-        public static decimal Payment(int term, decimal capCost, decimal residual, decimal rate, bool finance)
+        static decimal Payment(int term, decimal capCost, decimal residual, decimal rate, bool finance)
         {
             if (!finance)
                 return Math.Round((capCost - residual) / term + (capCost + residual) * rate / 2400, 2, MidpointRounding.AwayFromZero);
