@@ -9,8 +9,7 @@ namespace WelreNix.Tests
     {
         static page_Inventory OpenInventory(out test_splitViewMenu menu)
         {
-            menu = LogIn(NewApp());
-            Press(menu.Master, "Inventory");
+            menu = Open("Inventory");
             WaitForInventory();
             return App.glbInventoryPage;
         }

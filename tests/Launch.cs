@@ -35,7 +35,7 @@ namespace WelreNix.Tests
         /// <summary>
         /// A launch in a new process: the app's static state starts empty, its Properties file stays.
         /// </summary>
-        public static App NewApp(int dpi = 160)
+        public static App NewApp()
         {
             foreach (var field in typeof(App).Assembly.GetTypes().SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)))
             {
@@ -46,7 +46,7 @@ namespace WelreNix.Tests
             // would wait for every async void the app starts, and without a renderer a scroll never ends.
             SynchronizationContext.SetSynchronizationContext(null);
             Host.Platform.Init(AppFolder);
-            App.ScreenDPI = dpi;
+            App.ScreenDPI = 160;
             App.glbServiceAddress = Service.Value.Address;
             var app = new App();
             app.SendStart();
@@ -64,6 +64,16 @@ namespace WelreNix.Tests
             Press(page, "Log In");
             WaitFor(() => app.MainPage is test_splitViewMenu);
             return (test_splitViewMenu)app.MainPage;
+        }
+
+        /// <summary>
+        /// Launches, logs in and presses that button of the split menu.
+        /// </summary>
+        public static test_splitViewMenu Open(string menuButton)
+        {
+            var menu = LogIn(NewApp());
+            Press(menu.Master, menuButton);
+            return menu;
         }
 
         /// <summary>

@@ -24,7 +24,7 @@ namespace WelreNix.Tests
             var page = (main_LogIn)NewApp().MainPage;
             Type(page, "usernameEntry", user);
             Type(page, "userPWDEntry", password);
-            page.FindByName<Entry>("userPWDEntry").SendCompleted();
+            Complete(page, "userPWDEntry");
 
             WaitFor(() => page.FindByName<Label>("error_lbl").Text == "User does not exist");
             Assert.Equal("", page.FindByName<Entry>("usernameEntry").Text);

@@ -15,8 +15,7 @@ namespace WelreNix.Tests
         /// </summary>
         static test_splitViewMenu SaveQuote(string firstName, bool finance = false)
         {
-            var menu = LogIn(NewApp());
-            Press(menu.Master, "Express Quote");
+            var menu = Open("Express Quote");
             App.glbNewQuotePage.FindByName<Switch>("financeToggle").IsToggled = finance;
             var summary = PrepareLease(App.glbNewQuotePage);
             summary.FindByName<DatePicker>("leaseStartPicker").Date = new DateTime(2027, 1, 15);
@@ -30,13 +29,6 @@ namespace WelreNix.Tests
             Type(finalize, "phoneNumberInput", "4165551234");
             finalize.FindByName<Picker>("provincePicker").SelectedIndex = 2;
             Press(finalize, "Save");
-            return menu;
-        }
-
-        static test_splitViewMenu OpenMyQuotes()
-        {
-            var menu = LogIn(NewApp());
-            Press(menu.Master, "My Quotes");
             return menu;
         }
 
@@ -125,7 +117,7 @@ namespace WelreNix.Tests
         [Fact]
         public void EditingTheCustomerSavesOnlyChangedFieldsInPlaceAndCancelSavesNothing()
         {
-            var menu = OpenMyQuotes();
+            var menu = Open("My Quotes");
             var quote = App.glbUserQuotes[0];
 
             TapRowImage(0, 0);
@@ -157,7 +149,7 @@ namespace WelreNix.Tests
         [Fact]
         public void TheLeaseFormRecomputesAndNamesAZeroTermRateOrCapCostOrAResidualAtTheNetCost()
         {
-            OpenMyQuotes();
+            Open("My Quotes");
             QuoteList.NotifyRowTapped(0);
             Press(App.glbQuoteDetailsPage, "Edit");
             var edit = App.glbEditQuotePage;
@@ -197,7 +189,7 @@ namespace WelreNix.Tests
         [Fact]
         public void ANewStockNumberReplacesTheVehicleOrMatchesNoneAndRemoveVehicleClearsIt()
         {
-            var menu = OpenMyQuotes();
+            var menu = Open("My Quotes");
             var quote = App.glbUserQuotes[0];
             TapRowImage(0, 0);
             Press(App.glbEditQuotePage, "Edit Lease");

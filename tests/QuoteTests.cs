@@ -10,8 +10,7 @@ namespace WelreNix.Tests
     {
         static page_NewQuote OpenExpressQuote(out test_splitViewMenu menu)
         {
-            menu = LogIn(NewApp());
-            Press(menu.Master, "Express Quote");
+            menu = Open("Express Quote");
             return App.glbNewQuotePage;
         }
 
@@ -124,8 +123,7 @@ namespace WelreNix.Tests
         [Fact]
         public void LeasePrepSummarisesTheVehicleAndLeaseOrListsWhatIsMissing()
         {
-            var menu = LogIn(NewApp());
-            Press(menu.Master, "Inventory");
+            var menu = Open("Inventory");
             WaitForInventory();
             var inventory = App.glbInventoryPage.inventoryListView.ItemsSource;
             Press(menu.Master, "Express Quote");
