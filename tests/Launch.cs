@@ -5,7 +5,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
-using System.Threading;
 using QuoteService;
 using Xamarin.Forms;
 using Xunit;
@@ -42,9 +41,6 @@ namespace WelreNix.Tests
                 if (!field.IsLiteral && !field.IsInitOnly && !field.DeclaringType.IsGenericTypeDefinition)
                     field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
             }
-            // The app's awaits resume on the thread pool, as on the host. Under xunit's context the test
-            // would wait for every async void the app starts, and without a renderer a scroll never ends.
-            SynchronizationContext.SetSynchronizationContext(null);
             Host.Platform.Init(AppFolder);
             App.ScreenDPI = 160;
             App.glbServiceAddress = Service.Value.Address;
@@ -118,16 +114,9 @@ namespace WelreNix.Tests
         }
 
         /// <summary>
-        /// Waits up to ten seconds for what the page shows after a call to the service.
+        /// Runs the app's main thread up to ten seconds, until the page shows what a call to the service brings.
         /// </summary>
-        public static void WaitFor(Func<bool> shown)
-        {
-            var limit = DateTime.UtcNow.AddSeconds(10);
-            while (!shown())
-            {
-                Assert.True(DateTime.UtcNow < limit, "the page did not show it in time");
-                Thread.Sleep(20);
-            }
-        }
+        public static void WaitFor(Func<bool> shown) =>
+            Assert.True(Host.Platform.MainThread.RunUntil(shown, TimeSpan.FromSeconds(10)), "the page did not show it in time");
     }
 }

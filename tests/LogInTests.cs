@@ -1,3 +1,4 @@
+using System;
 using Xamarin.Forms;
 using Xunit;
 using static WelreNix.Tests.Launch;
@@ -40,8 +41,7 @@ namespace WelreNix.Tests
             Press(page, "Log In");
 
             Assert.Equal("Invalid Log In", page.FindByName<Label>("error_lbl").Text);
-            System.Threading.Thread.Sleep(500);
-            Assert.Null(App.glbCurrentUser.userActive);
+            Assert.False(Host.Platform.MainThread.RunUntil(() => App.glbCurrentUser.userActive != null, TimeSpan.FromMilliseconds(500)));
             Assert.Equal("sam@dealer.example", page.FindByName<Entry>("usernameEntry").Text);
         }
 

@@ -1,6 +1,6 @@
 // Stand-in for the platform services that a Xamarin.Forms platform (Android, iOS, ...) gives
-// Device.PlatformServices. No renderer: it runs actions at once, ticks animations on a timer and
-// keeps the app's store in a folder; what Xamarin.Forms never calls here is not supported.
+// Device.PlatformServices. No renderer: it runs actions on the app's main thread, ticks animations
+// on a timer and keeps the app's store in a folder; what Xamarin.Forms never calls here is not supported.
 using System;
 using System.IO;
 using System.Reflection;
@@ -16,19 +16,27 @@ namespace Host
     public class PlatformServices : IPlatformServices
     {
         readonly string storeFolder;
+        readonly MainThread mainThread;
 
-        public PlatformServices(string storeFolder)
+        public PlatformServices(string storeFolder, MainThread mainThread)
         {
             this.storeFolder = storeFolder;
+            this.mainThread = mainThread;
         }
 
         public string RuntimePlatform => Device.Android;
 
-        public bool IsInvokeRequired => false;
+        public bool IsInvokeRequired => !mainThread.IsCurrent;
 
         public OSAppTheme RequestedTheme => OSAppTheme.Light;
 
-        public void BeginInvokeOnMainThread(Action action) => action();
+        public void BeginInvokeOnMainThread(Action action)
+        {
+            if (IsInvokeRequired)
+                mainThread.Post(_ => action(), null);
+            else
+                action();
+        }
 
         public Ticker CreateTicker() => new TimerTicker();
 
@@ -67,25 +75,28 @@ namespace Host
         public void StartTimer(TimeSpan interval, Func<bool> callback)
         {
             Timer timer = null;
-            timer = new Timer(_ =>
+            // One call at a time: the next is timed once this one has run on the main thread.
+            timer = new Timer(_ => Device.BeginInvokeOnMainThread(() =>
             {
-                if (!callback())
+                if (callback())
+                    timer.Change(interval, Timeout.InfiniteTimeSpan);
+                else
                     timer.Dispose();
-            }, null, interval, interval);
+            }), null, interval, Timeout.InfiniteTimeSpan);
         }
 
         public void QuitApplication() => Environment.Exit(0);
 
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(Size.Zero);
 
-        // Signals the animations every 16 ms while any are running.
+        // Signals the animations on the main thread every 16 ms while any are running.
         class TimerTicker : Ticker
         {
             readonly Timer timer;
 
             public TimerTicker()
             {
-                timer = new Timer(_ => SendSignals(), null, Timeout.Infinite, Timeout.Infinite);
+                timer = new Timer(_ => Device.BeginInvokeOnMainThread(() => SendSignals()), null, Timeout.Infinite, Timeout.Infinite);
             }
 
             protected override void EnableTimer() => timer.Change(0, 16);
