@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Text;
 
 using System.Linq;
@@ -436,9 +437,15 @@ namespace WelreNix
             Uri britebexURI = new Uri(uriString, UriKind.Absolute);
 
             XDocument xmlDoc = new XDocument();
-            // A network failure or malformed XML throws inside this async void method. Callers
-            // cannot catch it.
-            xmlDoc = await getUserData(britebexURI);
+            // A network failure or an answer that is not XML leaves xmlDoc empty, so nothing
+            // below is read from it.
+            try
+            {
+                xmlDoc = await getUserData(britebexURI);
+            }
+            catch (Exception)
+            {
+            }
 
             // Iterate the returned xml data and append it to the relevant application variables
             foreach (XElement UElement in xmlDoc.Descendants())
@@ -475,23 +482,23 @@ namespace WelreNix
                         glbCurrentUser.defCompanyCode = UElement.Value;
                         break;
                 }
+            }
   
 
-                // Proceed to the application if credentials returned success, else inform the user of invalid credentials
-                if (glbCurrentUser.userActive == "true")
-                {
-                    // The plain password is stored on the user so that later requests can send it
-                    // with each call.
-                    glbCurrentUser.userPWD = glbUserPWD;
+            // Proceed to the application if credentials returned success, else inform the user of invalid credentials
+            if (glbCurrentUser.userActive == "true")
+            {
+                // The plain password is stored on the user so that later requests can send it
+                // with each call.
+                glbCurrentUser.userPWD = glbUserPWD;
 
-                    // user_accepted checks userActive again, then replaces MainPage with the split
-                    // menu.
-                    glbApp.user_accepted();
-                }
-                else if (glbCurrentUser.userActive == "false")
-                {
-                    glbLogInPage.clearFields();
-                }
+                // user_accepted checks userActive again, then replaces MainPage with the split
+                // menu.
+                glbApp.user_accepted();
+            }
+            else if (glbCurrentUser.userActive == "false")
+            {
+                glbLogInPage.clearFields();
             }
         }
 
@@ -550,14 +557,26 @@ namespace WelreNix
                 // inventory.
                 if (invSearch.Length != 0)
                 {
-                    xmlDoc = await searchInventoryData(britebexURI, invSearch);
+                    try
+                    {
+                        xmlDoc = await searchInventoryData(britebexURI, invSearch);
+                    }
+                    catch (Exception)
+                    {
+                    }
                     // searchActive is only ever set to true in this method.
                     searchActive = true;
                     invNode = "SearchInventory";
                 }
                 else
                 {
-                    xmlDoc = await getInventoryData(britebexURI);
+                    try
+                    {
+                        xmlDoc = await getInventoryData(britebexURI);
+                    }
+                    catch (Exception)
+                    {
+                    }
                     invNode = "ListInventory";
                 }
 
@@ -596,15 +615,14 @@ namespace WelreNix
                     vehicle.ColorExt = vehNode.Element("ExtColor").Value;
                     vehicle.ColorInt = vehNode.Element("IntColor").Value;
                     vehicle.ColorTop = vehNode.Element("TopColor").Value;
-                    // Convert.ToDecimal and Convert.ToBoolean follow the current culture's number
-                    // format. They throw FormatException on text they cannot parse, which aborts
-                    // the whole list.
-                    vehicle.Odometer = Convert.ToDecimal(vehNode.Element("Odometer").Value);
+                    // The service sends its numbers in invariant form, so they are read with the
+                    // invariant culture whatever the device's culture.
+                    vehicle.Odometer = Convert.ToDecimal(vehNode.Element("Odometer").Value, CultureInfo.InvariantCulture);
                     vehicle.OdoType = vehNode.Element("OdoType").Value;
                     vehicle.LocCode = vehNode.Element("LocCode").Value;
                     // Prices are kept as strings with two decimals. For example, "18500" becomes
                     // "18500.00".
-                    vehicle.ListPrice = string.Format("{0:0.00}", Convert.ToDecimal(vehNode.Element("ListPrice").Value));
+                    vehicle.ListPrice = string.Format("{0:0.00}", Convert.ToDecimal(vehNode.Element("ListPrice").Value, CultureInfo.InvariantCulture));
                     vehicle.Declarations = vehNode.Element("Declarations").Value;
                     vehicle.OnHold = Convert.ToBoolean(vehNode.Element("OnHold").Value);
                     vehicle.StockStatusCode = vehNode.Element("StockStatusCode").Value;
@@ -613,8 +631,8 @@ namespace WelreNix
                     vehicle.ReceivedDate = vehNode.Element("ReceivedDate").Value;
                     vehicle.FlooredDate = vehNode.Element("FlooredDate").Value;
                     vehicle.SaleDate = vehNode.Element("SaleDate").Value;
-                    vehicle.BiWeeklyPrice = string.Format("{0:0.00}", Convert.ToDecimal(vehNode.Element("BiWeeklyPrice").Value));
-                    vehicle.MonthlyPrice = string.Format("{0:0.00}", Convert.ToDecimal(vehNode.Element("MonthlyPrice").Value));
+                    vehicle.BiWeeklyPrice = string.Format("{0:0.00}", Convert.ToDecimal(vehNode.Element("BiWeeklyPrice").Value, CultureInfo.InvariantCulture));
+                    vehicle.MonthlyPrice = string.Format("{0:0.00}", Convert.ToDecimal(vehNode.Element("MonthlyPrice").Value, CultureInfo.InvariantCulture));
                     
                     // Input profile image
                     string profileImg = vehNode.Element("ProfileImage").Value;
@@ -778,7 +796,13 @@ namespace WelreNix
                 Uri britebexURI = new Uri(glbServiceAddress);
 
                 XDocument xmlDoc = new XDocument();
-                xmlDoc = await getInventoryImages(britebexURI, stockNum, imageType);
+                try
+                {
+                    xmlDoc = await getInventoryImages(britebexURI, stockNum, imageType);
+                }
+                catch (Exception)
+                {
+                }
 
 
                 vehicleImages vehicleImages = new vehicleImages();
@@ -904,7 +928,13 @@ namespace WelreNix
                 Uri britebexURI = new Uri(glbServiceAddress);
 
                 XDocument xmlDoc = new XDocument();
-                xmlDoc = await getPayment(britebexURI, term, capCost, residual, iRate, finCalc);
+                try
+                {
+                    xmlDoc = await getPayment(britebexURI, term, capCost, residual, iRate, finCalc);
+                }
+                catch (Exception)
+                {
+                }
 
 
                 // Iterate the returned xml data and append it to the relevant application variables
@@ -957,12 +987,11 @@ namespace WelreNix
             string part3 = $"<CompanyID>{XmlText(glbCurrentUser.defCompanyCode)}</CompanyID>";
             string part4 = $"<UserName>{XmlText(glbCurrentUser.userID)}</UserName>";
             string part5 = $"<UserPWD>{XmlText(glbCurrentUser.userPWD)}</UserPWD>";
-            // Interpolation uses the current culture. For example, an iRate of 4.5 may be sent as
-            // "4,5" under a comma-decimal culture.
+            // Numbers are sent in invariant form, so an iRate of 4.5 is "4.5" under any culture.
             string part6 = $"<Term>{term}</Term>";
-            string part7 = $"<CapCost>{capCost}</CapCost>";
-            string part8 = $"<Residual>{residual}</Residual>";
-            string part9 = $"<iRate>{iRate}</iRate>";
+            string part7 = $"<CapCost>{capCost.ToString(CultureInfo.InvariantCulture)}</CapCost>";
+            string part8 = $"<Residual>{residual.ToString(CultureInfo.InvariantCulture)}</Residual>";
+            string part9 = $"<iRate>{iRate.ToString(CultureInfo.InvariantCulture)}</iRate>";
 
             string part10;
             // FinCalc is sent as 1 or 0 rather than as true or false.

@@ -100,6 +100,8 @@ namespace WelreNix
                     quoteBtn.BorderColor = Color.FromHex("#cd4800");//orange
                     quoteBtn.BackgroundColor = Color.FromHex("#f06f08");
 
+                    // Detached first, so the handler is attached once however many vehicles are shown.
+                    quoteBtn.Clicked -= quoteBtn_Clicked;
                     quoteBtn.Clicked += quoteBtn_Clicked;
 
                     if (App.isIOS)

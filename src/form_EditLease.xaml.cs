@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using Xamarin.Forms;
@@ -225,9 +226,8 @@ namespace WelreNix
             // Net Cap Cost
             if (checkLeaseInfo(newNetCapCostEntry))
             {
-                // Convert.ToDecimal throws on non-numeric text, unlike the TryParse calls in
-                // updateNetCost.
-                calcNetCapCost = Convert.ToDecimal(newNetCapCostEntry.Text);
+                // Text that does not parse counts as 0, as in updateNetCost.
+                decimal.TryParse(newNetCapCostEntry.Text, out calcNetCapCost);
             }
             else
             {
@@ -237,7 +237,8 @@ namespace WelreNix
             if (checkLeaseInfo(newTermEntry))
             {
                 // term cannot be equal to 0
-                int newTerm = Convert.ToInt16(newTermEntry.Text);
+                int newTerm;
+                int.TryParse(newTermEntry.Text, out newTerm);
                 if (newTerm > 0)
                 {
                     calcTerm = newTerm;
@@ -257,7 +258,8 @@ namespace WelreNix
             if (checkLeaseInfo(newIntRateEntry))
             {
                 // interest rate cannot be negative or equal 0
-                float newIntRate = Convert.ToSingle(newIntRateEntry.Text);
+                float newIntRate;
+                float.TryParse(newIntRateEntry.Text, out newIntRate);
                 if (newIntRate > 0)
                 {
                     calcInterestRate = newIntRate;
@@ -278,7 +280,8 @@ namespace WelreNix
             if (checkLeaseInfo(newResidualEntry))
             {
                 // if the residual value is greater or equal to net cap cost, calc payment will be negative - not possible
-                decimal newResidual = Convert.ToDecimal(newResidualEntry.Text);
+                decimal newResidual;
+                decimal.TryParse(newResidualEntry.Text, out newResidual);
                 // The residual is compared with the net cost chosen above, so the net cost has to
                 // be resolved first.
                 if (newResidual >= calcNetCapCost)
@@ -331,8 +334,8 @@ namespace WelreNix
         {
             App.editQuotePmntRefresh = false;
 
-            // Throws if the payment text is not numeric.
-            decimal newMonthlyPmnt = Convert.ToDecimal(payment);
+            // The service sends the payment in invariant form; throws if it is not numeric.
+            decimal newMonthlyPmnt = Convert.ToDecimal(payment, CultureInfo.InvariantCulture);
             decimal newSemiMonthlyPmnt = newMonthlyPmnt * 12 / 24;
             decimal newBiWeeklyPmnt = newMonthlyPmnt * 12 / 26;
             decimal newWeeklyPmnt = newMonthlyPmnt * 12 / 52;
@@ -351,7 +354,7 @@ namespace WelreNix
         {
             // if there is something entered into the stock number entry, process as so
             // if nothing is in the stock number entry, and a 'clear' is triggered, process as so
-            if(checkLeaseInfo(newStockNumEntry))
+            if(!String.IsNullOrWhiteSpace(newStockNumEntry.Text))
             {
                 checkCurrentVehicle();
                 refreshStockNumBtn.AbortAnimation("colorChange");
@@ -664,11 +667,12 @@ namespace WelreNix
         }
 
         /// <summary>
-        /// Accepts only values strictly above zero; throws on non-numeric text.
+        /// Accepts only values strictly above zero; non-numeric text counts as zero.
         /// </summary>
         public bool checkValue(string value)
         {
-            decimal newIntRate = Convert.ToDecimal(value);
+            decimal newIntRate;
+            decimal.TryParse(value, out newIntRate);
             if (newIntRate > 0)
             {
                 acceptedValue = true;

@@ -59,6 +59,7 @@ namespace WelreNix
                 currentWorkingVehicle = vehicle;
 
                 finalizeLeaseBtn.Opacity = 1;
+                finalizeLeaseBtn.IsEnabled = true;
 
                 // Reset to monthly so the picker matches the monthly base payment written below.
                 pmntFreqPicker.SelectedIndex = 0;
@@ -152,8 +153,10 @@ namespace WelreNix
                     tempStack.Children.Add(errorMessage);
                 }
 
-                // Hidden by opacity only; insertLeaseDetails sets it back to 1.
+                // Hidden by opacity and disabled, so a tap finalizes no lease; insertLeaseDetails
+                // shows and enables it again.
                 finalizeLeaseBtn.Opacity = 0;
+                finalizeLeaseBtn.IsEnabled = false;
 
                 mainStack.Children.Add(tempStack);
                 // The caller's list is emptied so it can be refilled for the next attempt; the

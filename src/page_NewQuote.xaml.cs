@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -135,7 +136,7 @@ namespace WelreNix
       else
       {
         netCostLbl.TextColor = Color.Default;
-        netcapValue = Convert.ToDecimal(netCostEntry.Text);
+        decimal.TryParse(netCostEntry.Text, out netcapValue);
         if (netcapValue <= 0)
         {
           this.calcPmnt = false;
@@ -158,7 +159,7 @@ namespace WelreNix
       else
       {
         termLbl.TextColor = Color.Default;
-        term = Convert.ToInt16(termEntry.Text); 
+        int.TryParse(termEntry.Text, out term);
       }
   
       // error checking for int rate
@@ -172,7 +173,7 @@ namespace WelreNix
       else
       {
         intRateLbl.TextColor = Color.Default;
-        intRate = Convert.ToSingle(intRateEntry.Text);
+        float.TryParse(intRateEntry.Text, out intRate);
       }
 
 
@@ -183,7 +184,7 @@ namespace WelreNix
       }
       else
       {
-        residual = Convert.ToDecimal(residualEntry.Text);    
+        decimal.TryParse(residualEntry.Text, out residual);
       }
 
       if (calcPmnt)
@@ -220,7 +221,8 @@ namespace WelreNix
       // because the result has now been consumed.
       App.calcLeasePayments = false;
 
-      decimal monthlyNumber = Convert.ToDecimal(payment);
+      // The service sends the payment in invariant form.
+      decimal monthlyNumber = Convert.ToDecimal(payment, CultureInfo.InvariantCulture);
       // Each rate spreads the yearly total over its number of periods. For example, a monthly
       // payment of 500 is 6000 a year, which gives 250 semi-monthly, about 230.77 bi-weekly and
       // about 115.38 weekly.
@@ -556,7 +558,9 @@ namespace WelreNix
             this.listPriceValid = true; 
             break;
           case "termEntry":
-            decimal termEntry = Convert.ToDecimal(field.Text);
+            // The term is sent as whole months, so text that is not a whole number counts as 0.
+            int termEntry;
+            int.TryParse(field.Text, out termEntry);
             if (termEntry > 0)
             {
               this.termLbl.TextColor = Color.Default;              
@@ -569,7 +573,8 @@ namespace WelreNix
             }
             break;
           case "intRateEntry":
-            decimal intEntry = Convert.ToDecimal(field.Text);
+            decimal intEntry;
+            decimal.TryParse(field.Text, out intEntry);
             if (intEntry > 0)
             {
               this.intRateLbl.TextColor = Color.Default;
@@ -583,20 +588,22 @@ namespace WelreNix
             break; 
           case "adjustmentsEntry":
              // The optional amounts are sent to the summary page here. When validation finds the
-             // field empty, the else branch sets them to zero.
-             App.glbLeaseSummaryPage.adjustmentValue = Convert.ToDecimal(this.adjustmentsEntry.Text);
+             // field empty, the else branch sets them to zero; text that does not parse counts as
+             // zero too, as in updateNetCost.
+             decimal.TryParse(this.adjustmentsEntry.Text, out App.glbLeaseSummaryPage.adjustmentValue);
             break;
           case "downpmntEntry":
-            App.glbLeaseSummaryPage.downpaymentValue = Convert.ToDecimal(this.downpmntEntry.Text);
+            decimal.TryParse(this.downpmntEntry.Text, out App.glbLeaseSummaryPage.downpaymentValue);
             break;
           case "tradeInEntry":
-            App.glbLeaseSummaryPage.tradeValue = Convert.ToDecimal(this.tradeInEntry.Text);            
+            decimal.TryParse(this.tradeInEntry.Text, out App.glbLeaseSummaryPage.tradeValue);
             break;
           case "residualEntry":
-            App.glbLeaseSummaryPage.residualValue = Convert.ToDecimal(this.residualEntry.Text);
+            decimal.TryParse(this.residualEntry.Text, out App.glbLeaseSummaryPage.residualValue);
             break; 
           case "netCostEntry":
-            decimal tmpNetCost = Convert.ToDecimal(field.Text);
+            decimal tmpNetCost;
+            decimal.TryParse(field.Text, out tmpNetCost);
             if (tmpNetCost > 0)
             {
               this.netCostLbl.TextColor = Color.Default;
@@ -794,9 +801,9 @@ namespace WelreNix
       bool netcostIsValid = false;      
            
 
-      // This conversion runs before the empty check below, and Convert.ToDecimal returns 0 for
-      // null.
-      decimal netcapIN = Convert.ToDecimal(netCostEntry.Text);
+      // This conversion runs before the empty check below; empty or unparsed text gives 0.
+      decimal netcapIN;
+      decimal.TryParse(netCostEntry.Text, out netcapIN);
 
       // While a stock number refresh is pending, validation is skipped and left to the lookup
       // callback.

@@ -96,9 +96,8 @@ namespace WelreNix
 
         public bool checkProperty(string field)
         {
-            // Only null and a single space count as missing; an empty string or several spaces
-            // pass as valid and reach the formatting below.
-            if (field != null && field != " ")
+            // Null, an empty string and spaces alone count as missing.
+            if (!String.IsNullOrWhiteSpace(field))
             {
                 isValid = true;
             }

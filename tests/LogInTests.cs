@@ -8,12 +8,18 @@ namespace WelreNix.Tests
     public class LogInTests
     {
         [Fact]
-        public void AnActiveUserReachesTheSplitMenuOnTheLandingPage()
+        public void AnActiveUserReachesTheSplitMenuOnTheLandingPageOnce()
         {
-            var menu = LogIn(NewApp());
+            var app = NewApp();
+            int shown = 0;
+            app.PropertyChanged += (s, e) => shown += e.PropertyName == "MainPage" ? 1 : 0;
+            var menu = LogIn(app);
 
             Assert.IsType<page_Landing>(menu.Detail);
             Assert.Equal("SALES1", App.glbCurrentUser.userID);
+            // The service names the company after UserActive: the user is taken in once, with it.
+            Assert.Equal(1, shown);
+            Assert.Equal("C100", App.glbCurrentUser.defCompanyCode);
         }
 
         [Theory]
@@ -31,6 +37,21 @@ namespace WelreNix.Tests
             Assert.Equal("", page.FindByName<Entry>("usernameEntry").Text);
             Assert.Equal("", page.FindByName<Entry>("userPWDEntry").Text);
             Assert.Same(page, App.glbApp.MainPage);
+        }
+
+        [Fact]
+        public void AnAnswerThatIsNotSoapLeavesTheLogInPageShown()
+        {
+            var app = NewApp();
+            App.glbServiceAddress = App.glbServiceAddress.Replace("quoteData.asmx", "missing.asmx");
+            var page = app.MainPage;
+
+            Type(page, "usernameEntry", "sam@dealer.example");
+            Type(page, "userPWDEntry", "sam-pass");
+            Press(page, "Log In");
+
+            Assert.False(Host.Platform.MainThread.RunUntil(() => app.MainPage != page, TimeSpan.FromSeconds(1)));
+            Assert.Null(App.glbCurrentUser.userActive);
         }
 
         [Fact]

@@ -13,7 +13,7 @@ namespace WelreNix.Tests
         /// Saves the lease that QuoteTests.PrepareLease prepares for a lessee named firstName
         /// Tremblay, starting 2027-01-15, and leaves My Quotes shown: the saved quote, then the sample.
         /// </summary>
-        static test_splitViewMenu SaveQuote(string firstName, bool finance = false)
+        static test_splitViewMenu SaveQuote(string firstName, bool finance = false, string phone = "4165551234")
         {
             var menu = Open("Express Quote");
             App.glbNewQuotePage.FindByName<Switch>("financeToggle").IsToggled = finance;
@@ -26,7 +26,7 @@ namespace WelreNix.Tests
             Type(finalize, "companyNameInput", "Tremblay Transport");
             Type(finalize, "addressInput", "12 Main Street");
             Type(finalize, "postalCodeInput", "v5k0a1");
-            Type(finalize, "phoneNumberInput", "4165551234");
+            Type(finalize, "phoneNumberInput", phone);
             finalize.FindByName<Picker>("provincePicker").SelectedIndex = 2;
             Press(finalize, "Save");
             return menu;
@@ -92,6 +92,17 @@ namespace WelreNix.Tests
             Assert.Equal("01/15/2027", Text(details, "leaseStartDisplay"));
             Assert.Equal("A1007", Text(details, "stockNumDisplay"));
             Assert.Equal("5N1AT2MV6KC000007", Text(details, "vinDisplay"));
+        }
+
+        [Fact]
+        public void TheDetailsLeaveOutAFirstNameOrPhoneNumberLeftEmpty()
+        {
+            SaveQuote("", phone: "");
+
+            QuoteList.NotifyRowTapped(0);
+
+            Assert.Equal("Tremblay", Text(App.glbQuoteDetailsPage, "custNameDisplay"));
+            Assert.Equal(" ", Text(App.glbQuoteDetailsPage, "custPhoneNumDisplay"));
         }
 
         [Fact]
@@ -165,11 +176,15 @@ namespace WelreNix.Tests
             Leave(form, "newTermEntry", "0");
             Assert.Equal(new[] { "Term Cannot Equal Zero" }, Messages(form, "errorDisplay"));
             Assert.Equal("...", Text(form, "monthlyPmntDisplay"));
+            Leave(form, "newTermEntry", "36.5");
+            Assert.Equal(new[] { "Term Cannot Equal Zero" }, Messages(form, "errorDisplay"));
             Leave(form, "newTermEntry", "48");
             Assert.Empty(Messages(form, "errorDisplay"));
             WaitFor(() => Text(form, "monthlyPmntDisplay") == Money(114.58m));
 
             Leave(form, "newIntRateEntry", "0");
+            Assert.Equal(new[] { "Interest Rate Cannot Equal Zero" }, Messages(form, "errorDisplay"));
+            Leave(form, "newIntRateEntry", "5%");
             Assert.Equal(new[] { "Interest Rate Cannot Equal Zero" }, Messages(form, "errorDisplay"));
             Leave(form, "newIntRateEntry", "5");
             WaitFor(() => Text(form, "monthlyPmntDisplay") == Money(114.58m));
@@ -178,9 +193,17 @@ namespace WelreNix.Tests
             Assert.Equal(new[] { "Residual Value Cannot Equal or Exceed Net Cap Cost" }, Messages(form, "errorDisplay"));
             Leave(form, "newResidualEntry", "");
             WaitFor(() => Text(form, "monthlyPmntDisplay") == Money(114.58m));
+            // Text that is not a number counts as no residual.
+            Leave(form, "newResidualEntry", "none");
+            WaitFor(() => !App.editQuotePmntRefresh);
+            Assert.Equal(Money(114.58m), Text(form, "monthlyPmntDisplay"));
 
             Type(form, "newCapCostEntry", "0");
             Assert.Equal(new[] { "Net Cap Cost Cannot Equal Zero Or Negative" }, Messages(form, "errorDisplay"));
+            Press(edit, "Save");
+            Assert.Contains("Cap Cost Cannot Equal Zero", Messages(form, "errorDisplay"));
+            Assert.Same(edit, App.glbApp.MainPage);
+            Type(form, "newCapCostEntry", "none");
             Press(edit, "Save");
             Assert.Contains("Cap Cost Cannot Equal Zero", Messages(form, "errorDisplay"));
             Assert.Same(edit, App.glbApp.MainPage);
@@ -236,6 +259,19 @@ namespace WelreNix.Tests
             Assert.True(LeaseForm.FindByName<Switch>("financeToggle").IsToggled);
             WaitFor(() => !App.editQuotePmntRefresh);
             Assert.Equal(Money(364.68m), Text(LeaseForm, "monthlyPmntDisplay"));
+        }
+
+        [Fact]
+        public void RefreshingTheQuotesOwnStockNumberKeepsItsVehicle()
+        {
+            SaveQuote("Marie");
+            TapRowImage(0, 0);
+
+            Type(LeaseForm, "newStockNumEntry", "A1007");
+            Press(LeaseForm, "Refresh");
+
+            Assert.Equal("2019 NISSAN ROGUE SV AWD", Text(LeaseForm, "selectedVehDesc"));
+            Assert.Equal("5N1AT2MV6KC000007", Text(LeaseForm, "selectedVehVin"));
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using Xamarin.Forms;
 using Xunit;
@@ -89,6 +90,26 @@ namespace WelreNix.Tests
         }
 
         [Fact]
+        public void TextThatIsNotANumberCountsAsZeroAndATermMustBeWholeMonths()
+        {
+            var quote = OpenExpressQuote(out _);
+            Type(quote, "listPriceEntry", "20000");
+            Type(quote, "adjustmentsEntry", "some");
+            Type(quote, "termEntry", "36.5");
+            Type(quote, "intRateEntry", "6%");
+
+            Press(quote, "Lease Prep");
+            Assert.Equal(new[] { "Invalid Term Provided", "Interest Rate Cannot Equal Zero" }, Messages(App.glbLeaseSummaryPage, "mainStack"));
+
+            Type(quote, "termEntry", "48");
+            Type(quote, "intRateEntry", "6");
+            Type(quote, "residualEntry", "none");
+            Press(quote, "Calculate");
+            // 20000 / 48 + 20000 x 6 / 2400, with no residual
+            WaitFor(() => Text(quote, "pmntMonthly") == Money(466.67m));
+        }
+
+        [Fact]
         public void AStockNumberFindsItsListPriceOrSaysItMatchesNoVehicle()
         {
             var quote = OpenExpressQuote(out _);
@@ -102,6 +123,31 @@ namespace WelreNix.Tests
             WaitFor(() => App.glbExpressQuoteMenu.CurrentPage == App.glbLeaseSummaryPage);
             Assert.Equal(new[] { "Stock Number Provided Does Not Match Any Available Vehicle in Inventory" }, Messages(App.glbLeaseSummaryPage, "mainStack"));
             Assert.True(App.glbLeaseSummaryPage.IsVisible);
+        }
+
+        [Fact]
+        public void UnderACommaDecimalCultureThePriceAndPaymentKeepTheServicesNumbers()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var quote = OpenExpressQuote(out _);
+                FindVehicle(quote, "A1008");
+                Assert.Equal("10900,50", Text(quote, "listPriceEntry"));
+                Type(quote, "termEntry", "48");
+                Type(quote, "intRateEntry", "5,9");
+                Type(quote, "downpmntEntry", "1000");
+                Type(quote, "residualEntry", "3000");
+
+                Press(quote, "Calculate");
+                // (9900.50 - 3000) / 48 + (9900.50 + 3000) x 5.9 / 2400
+                WaitFor(() => Text(quote, "pmntMonthly") == Money(175.47m));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         /// <summary>
@@ -133,6 +179,8 @@ namespace WelreNix.Tests
             Assert.Same(summary, App.glbExpressQuoteMenu.CurrentPage);
             Assert.Equal(new[] { "List Price Required", "Lease Term Required", "Interest Rate Required", "Net Cap Cost Required" }, Messages(summary, "mainStack"));
             Assert.Equal(0, summary.FindByName<Button>("finalizeLeaseBtn").Opacity);
+            Press(summary, "Finalize");
+            Assert.Same(menu, App.glbApp.MainPage);
 
             PrepareLease(quote);
             // (20300 - 6000) / 48 + (20300 + 6000) x 5.9 / 2400

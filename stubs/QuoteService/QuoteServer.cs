@@ -130,8 +130,7 @@ namespace QuoteService
             var user = data.Elements("User").FirstOrDefault(u => string.Equals((string)u.Attribute("EMailAddress"), eMail, StringComparison.OrdinalIgnoreCase));
             if (user == null || (string)user.Attribute("UserPWD") != password || (string)user.Attribute("UserActive") != "true")
                 return Result("LoginUser", new XElement("UserActive", "false"));
-            // UserActive comes last: the client acts as soon as it reads it.
-            return Result("LoginUser", new[] { "UserID", "UserName", "EMailAddress", "LanguageCode", "DisplayUserName", "DefCompanyCode", "UserActive" }
+            return Result("LoginUser", new[] { "UserID", "UserName", "EMailAddress", "LanguageCode", "DisplayUserName", "UserActive", "DefCompanyCode" }
                 .Select(name => new XElement(name, (string)user.Attribute(name))));
         }
 
