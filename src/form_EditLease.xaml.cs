@@ -297,7 +297,7 @@ namespace WelreNix
             }
             else
             {
-                calcResidual = Convert.ToDecimal(currentLease.residual);
+                decimal.TryParse(currentLease.residual, out calcResidual);
             }
 
             // pass collected info into calcPmnt function only if all fields are valid
@@ -573,7 +573,9 @@ namespace WelreNix
             }
             if (checkLeaseInfo(newTermEntry))
             {
-                if (checkValue(newTermEntry.Text))
+                // The term is whole months, as calculateNewPayments reads it.
+                int newTerm;
+                if (int.TryParse(newTermEntry.Text, out newTerm) && newTerm > 0)
                 {
                     currentLease.term = newTermEntry.Text;
                 }

@@ -242,10 +242,13 @@ namespace WelreNix
             leaseNetCostDisplay.Text = String.Format("{0:C2}", Convert.ToDecimal(lease.netCost));
 
             // Hidden amounts use Opacity 0 instead of IsVisible so the label keeps its space and
-            // the rows below do not shift; the old Text is left in place but unseen.
+            // the rows below do not shift; the old Text is left in place but unseen. An amount
+            // whose text is not a number shows as zero, as the quote forms count it.
+            decimal amount;
             if (checkProperty(lease.residual))
             {
-                leaseResidualDisplay.Text = String.Format("{0:C2}", Convert.ToDecimal(lease.residual));
+                decimal.TryParse(lease.residual, out amount);
+                leaseResidualDisplay.Text = String.Format("{0:C2}", amount);
                 leaseResidualDisplay.Opacity = 1;
             }
             else
@@ -255,7 +258,8 @@ namespace WelreNix
 
             if (checkProperty(lease.adjustments))
             {
-                leaseAdjustmentsDisplay.Text = String.Format("{0:C2}", Convert.ToDecimal(lease.adjustments));
+                decimal.TryParse(lease.adjustments, out amount);
+                leaseAdjustmentsDisplay.Text = String.Format("{0:C2}", amount);
                 leaseAdjustmentsDisplay.Opacity = 1;
             }
             else
@@ -265,7 +269,8 @@ namespace WelreNix
 
             if (checkProperty(lease.downpayment))
             {
-                leaseDownpmntDisplay.Text = String.Format("{0:C2}", Convert.ToDecimal(lease.downpayment));
+                decimal.TryParse(lease.downpayment, out amount);
+                leaseDownpmntDisplay.Text = String.Format("{0:C2}", amount);
                 leaseDownpmntDisplay.Opacity = 1;
             }
             else
@@ -275,7 +280,8 @@ namespace WelreNix
 
             if (checkProperty(lease.tradeCredit))
             {
-                tradeInDisplay.Text = String.Format("{0:C2}", Convert.ToDecimal(lease.tradeCredit));
+                decimal.TryParse(lease.tradeCredit, out amount);
+                tradeInDisplay.Text = String.Format("{0:C2}", amount);
                 tradeInDisplay.Opacity = 1;
             }
             else

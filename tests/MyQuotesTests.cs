@@ -178,6 +178,8 @@ namespace WelreNix.Tests
             Assert.Equal("...", Text(form, "monthlyPmntDisplay"));
             Leave(form, "newTermEntry", "36.5");
             Assert.Equal(new[] { "Term Cannot Equal Zero" }, Messages(form, "errorDisplay"));
+            Press(edit, "Save");
+            Assert.Same(edit, App.glbApp.MainPage);
             Leave(form, "newTermEntry", "48");
             Assert.Empty(Messages(form, "errorDisplay"));
             WaitFor(() => Text(form, "monthlyPmntDisplay") == Money(114.58m));
@@ -207,6 +209,25 @@ namespace WelreNix.Tests
             Press(edit, "Save");
             Assert.Contains("Cap Cost Cannot Equal Zero", Messages(form, "errorDisplay"));
             Assert.Same(edit, App.glbApp.MainPage);
+        }
+
+        [Fact]
+        public void AnAmountSavedAsTextThatIsNotANumberCountsAsZero()
+        {
+            Open("My Quotes");
+            TapRowImage(0, 0);
+            Type(LeaseForm, "newAdjsEntry", "none");
+            Type(LeaseForm, "newResidualEntry", "none");
+            Press(App.glbEditQuotePage, "Save");
+
+            QuoteList.NotifyRowTapped(0);
+            Assert.Equal(Money(0), Text(App.glbQuoteDetailsPage, "leaseAdjustmentsDisplay"));
+            Assert.Equal(Money(0), Text(App.glbQuoteDetailsPage, "leaseResidualDisplay"));
+
+            Press(App.glbQuoteDetailsPage, "Edit");
+            Leave(LeaseForm, "newTermEntry", "48");
+            // (4500 - 0) / 48 + 4500 x 5 / 2400
+            WaitFor(() => Text(LeaseForm, "monthlyPmntDisplay") == Money(103.13m));
         }
 
         [Fact]
