@@ -51,8 +51,8 @@ namespace WelreNix
         {
             clearPageContent();
 
-            // A vehicle on hold leaves the page empty, keeps the previous working lease and
-            // vehicle, and does not change the finalize button.
+            // A vehicle on hold leaves the page empty and keeps the previous working lease and
+            // vehicle, with the finalize button hidden and disabled.
             if(!vehicle.OnHold)
             {
                 currentWorkingLease = lease;
@@ -135,6 +135,11 @@ namespace WelreNix
 
                 // The grid is re-added because clearPageContent removed it at the start.
                 mainStack.Children.Add(mainGrid);
+            }
+            else
+            {
+                finalizeLeaseBtn.Opacity = 0;
+                finalizeLeaseBtn.IsEnabled = false;
             }
         }
 

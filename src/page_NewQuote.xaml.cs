@@ -159,7 +159,13 @@ namespace WelreNix
       else
       {
         termLbl.TextColor = Color.Default;
+        // As in validateField, a term that is not whole months above 0 is invalid.
         int.TryParse(termEntry.Text, out term);
+        if (term <= 0)
+        {
+          calcPmnt = false;
+          setErrorMessage("invalidTerm");
+        }
       }
   
       // error checking for int rate
@@ -174,6 +180,11 @@ namespace WelreNix
       {
         intRateLbl.TextColor = Color.Default;
         float.TryParse(intRateEntry.Text, out intRate);
+        if (intRate <= 0)
+        {
+          calcPmnt = false;
+          setErrorMessage("intRateZero");
+        }
       }
 
 

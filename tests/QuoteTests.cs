@@ -98,6 +98,8 @@ namespace WelreNix.Tests
             Type(quote, "termEntry", "36.5");
             Type(quote, "intRateEntry", "6%");
 
+            Press(quote, "Calculate");
+            Assert.Equal(new[] { "Invalid Term Provided", "Interest Rate Cannot Equal Zero" }, Messages(quote, "pmntStack"));
             Press(quote, "Lease Prep");
             Assert.Equal(new[] { "Invalid Term Provided", "Interest Rate Cannot Equal Zero" }, Messages(App.glbLeaseSummaryPage, "mainStack"));
 
@@ -148,6 +150,22 @@ namespace WelreNix.Tests
             {
                 CultureInfo.CurrentCulture = culture;
             }
+        }
+
+        [Fact]
+        public void AVehicleOnHoldLeavesNoLeaseToFinalize()
+        {
+            var quote = OpenExpressQuote(out var menu);
+            Type(quote, "termEntry", "48");
+            Type(quote, "intRateEntry", "6");
+            FindVehicle(quote, "A1004");
+
+            Press(quote, "Lease Prep");
+            var summary = App.glbLeaseSummaryPage;
+            WaitFor(() => summary.IsVisible);
+            Assert.Empty(summary.FindByName<StackLayout>("mainStack").Children);
+            Press(summary, "Finalize");
+            Assert.Same(menu, App.glbApp.MainPage);
         }
 
         /// <summary>
