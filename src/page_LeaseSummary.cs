@@ -71,7 +71,10 @@ namespace WelreNix
                 // C2 formats with the current culture's currency and two decimals, e.g. 1234.5
                 // shows as $1,234.50 under en-US.
                 listPriceDisplay.Text = string.Format("{0:C2}", Convert.ToDecimal(vehicle.ListPrice));
-                vehCostDisplay.Text = string.Format("{0:C2}", Convert.ToDecimal(lease.capCost));
+                // A cap cost whose text is not a number shows as zero, as the net cost counts it.
+                decimal capCost;
+                decimal.TryParse(lease.capCost, out capCost);
+                vehCostDisplay.Text = string.Format("{0:C2}", capCost);
 
                 financeDisplay.Text = lease.isFinance.ToString();
 

@@ -235,16 +235,16 @@ namespace WelreNix
             leaseTermDisplay.Text = lease.term +" Months";
             financeDisplay.Text = lease.isFinance.ToString();
             leaseIntRateDisplay.Text = lease.interestRate + "%";
-            // Convert.ToDecimal parses with the current culture and throws on text that is not a
-            // number, so capCost and netCost must hold numeric strings; the currency symbol also
-            // follows the device culture.
-            leaseCapCostDisplay.Text = String.Format("{0:C2}", Convert.ToDecimal(lease.capCost));
+            // Amounts parse with the current culture, and one whose text is not a number shows as
+            // zero, as the quote forms count it; the currency symbol also follows the device
+            // culture. netCost is always a number.
+            decimal amount;
+            decimal.TryParse(lease.capCost, out amount);
+            leaseCapCostDisplay.Text = String.Format("{0:C2}", amount);
             leaseNetCostDisplay.Text = String.Format("{0:C2}", Convert.ToDecimal(lease.netCost));
 
             // Hidden amounts use Opacity 0 instead of IsVisible so the label keeps its space and
-            // the rows below do not shift; the old Text is left in place but unseen. An amount
-            // whose text is not a number shows as zero, as the quote forms count it.
-            decimal amount;
+            // the rows below do not shift; the old Text is left in place but unseen.
             if (checkProperty(lease.residual))
             {
                 decimal.TryParse(lease.residual, out amount);

@@ -112,6 +112,28 @@ namespace WelreNix.Tests
         }
 
         [Fact]
+        public void AListPriceThatIsNotANumberCountsAsZeroInTheSummaryAndTheQuotesDetails()
+        {
+            var quote = OpenExpressQuote(out _);
+            Type(quote, "listPriceEntry", "$21,300");
+            Type(quote, "adjustmentsEntry", "500");
+            Type(quote, "termEntry", "48");
+            Type(quote, "intRateEntry", "6");
+
+            Press(quote, "Lease Prep");
+            var summary = App.glbLeaseSummaryPage;
+            WaitFor(() => summary.IsVisible);
+            Assert.Equal(Money(0), Text(summary, "vehCostDisplay"));
+            Assert.Equal(Money(500), Text(summary, "netCostDisplay"));
+
+            Press(summary, "Finalize");
+            Type(App.glbFinalizeLeasePage, "lesseeLNameInput", "Tremblay");
+            Press(App.glbFinalizeLeasePage, "Save");
+            App.glbUserQuotesPage.userQuotesListView.NotifyRowTapped(0);
+            Assert.Equal(Money(0), Text(App.glbQuoteDetailsPage, "leaseCapCostDisplay"));
+        }
+
+        [Fact]
         public void AStockNumberFindsItsListPriceOrSaysItMatchesNoVehicle()
         {
             var quote = OpenExpressQuote(out _);
