@@ -152,9 +152,17 @@ namespace WelreNix
 
             if (checkProperty(customer.customerPhoneNum))
             {
-                // Convert.ToInt64 throws on any non-digit character, so the stored phone number
-                // must be digits only; 4165551234 displays as (416) 555-1234.
-                custPhoneNumDisplay.Text = String.Format("{0:(###) ###-####}", Convert.ToInt64(customer.customerPhoneNum));    
+                // Digits only are formatted, so 4165551234 displays as (416) 555-1234; a number
+                // typed with other characters, such as 416-555-1234, is shown as typed.
+                long phoneNum;
+                if (long.TryParse(customer.customerPhoneNum, out phoneNum))
+                {
+                    custPhoneNumDisplay.Text = String.Format("{0:(###) ###-####}", phoneNum);
+                }
+                else
+                {
+                    custPhoneNumDisplay.Text = customer.customerPhoneNum;
+                }
             }
             else
             {

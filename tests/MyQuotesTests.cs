@@ -106,6 +106,16 @@ namespace WelreNix.Tests
         }
 
         [Fact]
+        public void APhoneNumberTypedWithDashesShowsAsTyped()
+        {
+            SaveQuote("Marie", phone: "416-555-1234");
+
+            QuoteList.NotifyRowTapped(0);
+
+            Assert.Equal("416-555-1234", Text(App.glbQuoteDetailsPage, "custPhoneNumDisplay"));
+        }
+
+        [Fact]
         public void DeletingFromTheRowOrTheDetailsRemovesTheQuoteAndTheLastLeavesAMessage()
         {
             SaveQuote("Marie");
