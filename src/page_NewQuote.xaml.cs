@@ -782,6 +782,8 @@ namespace WelreNix
 
     public void noMatchFound()
     {
+      // The lookup is over, so the next inventory list goes to the inventory page again.
+      App.glbStockNumChanged = false;
       App.glbCurrentSelectedVehicle = null;
       TabbedPage myTab = this.Parent as TabbedPage;
       

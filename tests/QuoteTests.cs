@@ -136,7 +136,7 @@ namespace WelreNix.Tests
         [Fact]
         public void AStockNumberFindsItsListPriceOrSaysItMatchesNoVehicle()
         {
-            var quote = OpenExpressQuote(out _);
+            var quote = OpenExpressQuote(out var menu);
 
             FindVehicle(quote, "A1007");
             Assert.Equal("21300.00", Text(quote, "listPriceEntry"));
@@ -147,6 +147,10 @@ namespace WelreNix.Tests
             WaitFor(() => App.glbExpressQuoteMenu.CurrentPage == App.glbLeaseSummaryPage);
             Assert.Equal(new[] { "Stock Number Provided Does Not Match Any Available Vehicle in Inventory" }, Messages(App.glbLeaseSummaryPage, "mainStack"));
             Assert.True(App.glbLeaseSummaryPage.IsVisible);
+
+            // The inventory's own list goes to the inventory afterwards.
+            Press(menu.Master, "Inventory");
+            WaitForInventory();
         }
 
         [Fact]
