@@ -26,11 +26,9 @@ namespace WelreNix
                 restartBtn.WidthRequest = 100.0;
             }
 
-            char _up = '\u02C3';
-            char _down = '\u02C2';
             // The next button shows '˃' and the previous button shows '˂'.
-            nextBtn.Text = _up.ToString();
-            prevBtn.Text = _down.ToString();
+            nextBtn.Text = "\u02C3";
+            prevBtn.Text = "\u02C2";
 
 			// This must be set before constructInventoryList. Cells and their quote taps reach
 			// this page through App.glbInventoryPage.
@@ -196,7 +194,7 @@ namespace WelreNix
             {
                 mainDisplay.Children.Clear();
                 DataTemplate cellTemplate = new DataTemplate(typeof(customCell));
-                ListView _temp = new ListView
+                this.inventoryListView = new ListView
                 {
 
                     RowHeight = Device.OnPlatform<int>(85, 110, 110),
@@ -204,7 +202,6 @@ namespace WelreNix
 
                 };
 
-                this.inventoryListView = _temp;
                 inventoryData = inventorySource;
 
                 inventoryListView.ItemSelected += OnItemSelected;
@@ -248,8 +245,6 @@ namespace WelreNix
             App.glbVehicleDetailsPage.isVehicleSelected = true;
             // The carousel is cleared before setVehicleDetails loads the new vehicle.
             App.glbVehicleDetailsPage.clearCarousel();
-
-            var tabbedPage = this.Parent as TabbedPage;
 
             App.glbVehicleDetailsPage.setVehicleDetails(currentSelectedVehicle);
 
@@ -359,7 +354,7 @@ namespace WelreNix
         {
             public customCell()
             {
-                var longText = new Label
+                var listPrice = new Label
                 {
                     
                     HorizontalOptions = LayoutOptions.StartAndExpand,
@@ -369,10 +364,10 @@ namespace WelreNix
 
                 // The price is shown with a "$ " prefix through the binding's string format, for
                 // example 12500 becomes "$ 12500".
-                longText.SetBinding(Label.TextProperty, new Binding("ListPrice", BindingMode.OneWay, null, null, "$ {0}", null));
+                listPrice.SetBinding(Label.TextProperty, new Binding("ListPrice", BindingMode.OneWay, stringFormat: "$ {0}"));
 
 
-                var basePrice = new Label
+                var shortDesc = new Label
                 {
 
                     TextColor = Color.Black,
@@ -380,10 +375,10 @@ namespace WelreNix
                     FontSize = Device.OnPlatform<int>(11, 10, 15)
                 };
 
-                basePrice.SetBinding(Label.TextProperty, "ShortDesc");
+                shortDesc.SetBinding(Label.TextProperty, "ShortDesc");
                 // Every new cell overwrites this field, so it refers to the ShortDesc label of the
                 // cell created last.
-                App.glbInventoryPage.fullDescLabel = basePrice;
+                App.glbInventoryPage.fullDescLabel = shortDesc;
 
 
 
@@ -439,8 +434,8 @@ namespace WelreNix
                 {
 
                     Aspect = Aspect.AspectFit,
-                    HeightRequest = (double)Device.OnPlatform<int>(75, 100, 100),
-                    WidthRequest = (double)Device.OnPlatform<int>(90, 125, 125)
+                    HeightRequest = Device.OnPlatform<int>(75, 100, 100),
+                    WidthRequest = Device.OnPlatform<int>(90, 125, 125)
                 };
 
                 coverImage.SetBinding(Image.SourceProperty, "Image");
@@ -465,7 +460,7 @@ namespace WelreNix
                 {
                     Orientation = StackOrientation.Horizontal,
                     Children = {
-                        longText
+                        listPrice
                     }
                 };
 
@@ -503,7 +498,7 @@ namespace WelreNix
                 getGrid.Children.Add(mainContent, 0, 0);
                 Grid.SetRowSpan(mainContent, 3);
 
-                getGrid.Children.Add(basePrice, 1, 0);
+                getGrid.Children.Add(shortDesc, 1, 0);
 
                 getGrid.Children.Add(priceInfoContent, 1, 1);
                 getGrid.Children.Add(stockInfoContent, 1, 2);
