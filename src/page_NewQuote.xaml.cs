@@ -45,8 +45,7 @@ namespace WelreNix
 
       // The price is shown with two decimals, so a ListPrice of "25000" appears as "25000.00".
       // Convert.ToDecimal throws if ListPrice is not numeric.
-      string tmpString = String.Format("{0:0.00}", Convert.ToDecimal(selectedVehicle.ListPrice));
-      listPriceEntry.Text = tmpString.ToString();
+      listPriceEntry.Text = String.Format("{0:0.00}", Convert.ToDecimal(selectedVehicle.ListPrice));
      
       // Clearing the extras, down payment, trade-in and residual means a newly picked vehicle
       // never picks up credits from the previous quote.
@@ -103,13 +102,13 @@ namespace WelreNix
         App.glbLeaseSummaryPage = new page_LeaseSummary();
         leasePrepClicked = true;
         checkCurrentVehicle();
-        ((TabbedPage)myTab).CurrentPage = App.glbLeaseSummaryPage;
+        myTab.CurrentPage = App.glbLeaseSummaryPage;
       }
       else
       {
         leasePrepClicked = true;
         checkCurrentVehicle();
-        ((TabbedPage)myTab).CurrentPage = App.glbLeaseSummaryPage;
+        myTab.CurrentPage = App.glbLeaseSummaryPage;
       }
     }
 
@@ -222,7 +221,6 @@ namespace WelreNix
       // The short delay gives the newly visible payment or error stack time to lay out before the
       // scroll view moves to the fixed offset.
       await Task.Delay(350);
-      double x = mainScroll.Content.Height;
       await mainScroll.ScrollToAsync(0, 300, true);
     }
 
@@ -330,12 +328,12 @@ namespace WelreNix
 
       for (var i = 0; i < mainGrid.Children.Count; i++)
       {
-        var field = ((View)mainGrid.Children[i]);
+        var field = mainGrid.Children[i];
         System.Type ct = field.GetType();
 
         if (ct.Name == "Entry")
         {
-          Entry myField = (Entry)field as Entry;
+          Entry myField = field as Entry;
           myField.Text = null;
         }
       }
@@ -515,7 +513,7 @@ namespace WelreNix
       for (var i = 0; i < mainGrid.Children.Count; i++)
       {
 
-        var field = ((View)mainGrid.Children[i]);
+        var field = mainGrid.Children[i];
         System.Type ct = field.GetType();
 
         if (ct.Name == "Entry")
@@ -523,7 +521,7 @@ namespace WelreNix
             // Only children of mainGrid whose runtime type is exactly Entry get checked. Each one
             // is routed by its StyleId, so a field that sits outside mainGrid, or whose StyleId
             // matches no case, is never validated.
-            Entry myField = (Entry)field as Entry;
+            Entry myField = field as Entry;
             string test = myField.Text;
 
 
@@ -792,14 +790,14 @@ namespace WelreNix
         App.glbLeaseSummaryPage = new page_LeaseSummary();
         this.setErrorMessage("noMatch");
         App.glbLeaseSummaryPage.displayMessage(errorList);             
-        ((TabbedPage)myTab).CurrentPage = App.glbLeaseSummaryPage;
+        myTab.CurrentPage = App.glbLeaseSummaryPage;
         App.glbLeaseSummaryPage.IsVisible = true;
       }
       else
       {
         this.setErrorMessage("noMatch");
         App.glbLeaseSummaryPage.displayMessage(errorList);
-        ((TabbedPage)myTab).CurrentPage = App.glbLeaseSummaryPage;
+        myTab.CurrentPage = App.glbLeaseSummaryPage;
         App.glbLeaseSummaryPage.IsVisible = true;
       }
     }
@@ -807,7 +805,6 @@ namespace WelreNix
     public void isQuoteComplete()
     {
       // check for incomplete lease payment fields
-      bool stockNumIsValid = false;
       bool termIsValid = false;
       bool listCostIsValid = false;
       bool intRateIsValid = false;
