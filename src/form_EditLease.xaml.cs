@@ -673,9 +673,9 @@ namespace WelreNix
         /// </summary>
         public bool checkValue(string value)
         {
-            decimal newIntRate;
-            decimal.TryParse(value, out newIntRate);
-            if (newIntRate > 0)
+            decimal newValue;
+            decimal.TryParse(value, out newValue);
+            if (newValue > 0)
             {
                 acceptedValue = true;
             }

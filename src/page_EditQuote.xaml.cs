@@ -91,8 +91,8 @@ namespace WelreNix
                 App.glbUserQuotes.Insert(index, currentWorkingQuote);
 
                 App.Current.MainPage = App.glbSplitMenu;
-                TabbedPage glbMainMenu = App.glbSplitMenu.Detail as TabbedPage;
-                (glbMainMenu).CurrentPage = App.glbUserQuotesPage;
+                TabbedPage curMenuDetailPage = App.glbSplitMenu.Detail as TabbedPage;
+                curMenuDetailPage.CurrentPage = App.glbUserQuotesPage;
             }
             else
                 if (newCustomerInfoAccepted == false)

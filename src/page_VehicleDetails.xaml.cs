@@ -214,7 +214,7 @@ namespace WelreNix
             var imageControl = parent.Children.ElementAt(2);
             imageControl.AnchorX = Content.AnchorX;
             // Shifts the zoom anchor up by half of the content's own anchor value.
-            imageControl.AnchorY = Content.AnchorY - 0.5; ;
+            imageControl.AnchorY = Content.AnchorY - 0.5;
             double zoomLevel = 1;
 
             // Tap 1 gives scale 1.5, tap 2 gives 2, tap 3 gives 2.5. Tap 4 returns to 1 and resets
