@@ -414,9 +414,7 @@ namespace WelreNix
 
         public static XDocument ParseSoapResponse(string response)
         {
-            XDocument xmlRoot = XDocument.Parse(response);
-
-            return xmlRoot;
+            return XDocument.Parse(response);
         }
 
         // Encodes a value as XML element text for use inside a soap request
@@ -432,9 +430,7 @@ namespace WelreNix
         // This function prepares user data for authentication
         public static async void userLogIn()
         {
-            string uriString = glbServiceAddress;
-
-            Uri britebexURI = new Uri(uriString, UriKind.Absolute);
+            Uri britebexURI = new Uri(glbServiceAddress, UriKind.Absolute);
 
             XDocument xmlDoc = new XDocument();
             // A network failure or an answer that is not XML leaves xmlDoc empty, so nothing
