@@ -67,8 +67,7 @@ namespace WelreNix
 
 
         /// <summary>
-        /// The save calls run before the flags are read; presumably they set the three accepted
-        /// flags, which are never reset here, so a true left from an earlier save stays true.
+        /// The save calls run before the flags are read, and each sets its accepted flag anew.
         /// </summary>
         public void saveBtn_Clicked(object sender, EventArgs e)
         {

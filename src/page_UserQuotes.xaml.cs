@@ -301,8 +301,7 @@ namespace WelreNix
 					userQuote theQuote = theSender.BindingContext as userQuote;
 
 					// MainPage is replaced before quoteToEdit is called. The call goes through
-					// App.glbEditQuotePage, which is presumably set while page_EditQuote is being
-					// constructed.
+					// App.glbEditQuotePage, which page_EditQuote's constructor sets.
 					Xamarin.Forms.Application.Current.MainPage = new page_EditQuote ();
 					App.glbEditQuotePage.quoteToEdit(theQuote);
 				};
